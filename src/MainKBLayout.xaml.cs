@@ -9,16 +9,183 @@ using System.Windows.Data;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Timers;
 using System.Xml.Serialization;
 using SolteRen;
-using CircleMenu;
-using ValvaTraKeyBoard;
 
 namespace SolteRen
 {    
+    // 键盘模式
+    public enum keyboardModel
+    {
+        Chinese,
+        HanPin,
+        English,
+        YuePin
+    }
+
+    // 软键盘主视窗
+    public partial class MainKBLayout : Window
+    {
+        // 状态列的多语系字串
+        public string m_strZhuPin = "", m_strHanPin = "", m_strEnglish = "";
+        // 视窗纪录的 INI 区段
+        private const string m_strRecordSection = "KeyBoard";
+        App m_AppMain = (App)Application.Current;
+        FocusProcess m_cFocus = new FocusProcess();
+        ValvaTraPath m_cPath;
+        PPSendWord m_cSendWord;
+        PPMLang m_cLang;
+        keyboardModel m_nKBModel = keyboardModel.Chinese;
+
+        public MainKBLayout()
+        {
+            InitializeComponent();
+            m_cFocus.CaptionArea = CaptionBar;
+            m_cFocus.ResizeArea = ResizeGrip;
+
+            // 读取视窗纪录，四项都有才算有纪录
+            m_cPath = new ValvaTraPath();
+            double dTop = 0, dLeft = 0, dWidth = 0, dHeight = 0;
+            bool IsRecord = ReadRecord("Top", ref dTop) & ReadRecord("Left", ref dLeft)
+                & ReadRecord("Width", ref dWidth) & ReadRecord("Height", ref dHeight);
+            m_cFocus.KeyboardInitSize(this, IsRecord, dTop, dLeft, dWidth, dHeight);
+
+            m_cSendWord = new PPSendWord(m_AppMain.m_strRegisterSendWord);
+            m_cLang = new PPMLang();
+            SetMultiLang(m_AppMain.m_strLang);
+            SetKeyBoard(keyboardModel.Chinese);
+        }
+
+        private void Window_SourceInitialized(object sender, EventArgs e)
+        {
+            m_cFocus.MessageRegister(this);
+        }
+
+        private bool ReadRecord(string strKey, ref double dValue)
+        {
+            StringBuilder sb = new StringBuilder(64);
+            Win32Api.GetPrivateProfileString(m_strRecordSection, strKey, "", sb, sb.Capacity, m_cPath.m_strKBIniPath);
+            return double.TryParse(sb.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out dValue);
+        }
+
+        private void WriteRecord(string strKey, double dValue)
+        {
+            Win32Api.WritePrivateProfileString(m_strRecordSection, strKey, dValue.ToString(CultureInfo.InvariantCulture), m_cPath.m_strKBIniPath);
+        }
+
+        private static Visibility ShowIf(bool bShow)
+        {
+            return bShow ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        // 显示指定键盘与底部列，隐藏其他键盘与符号
+        public void SetKeyBoard(keyboardModel nModel)
+        {
+            m_nKBModel = nModel;
+            ChineseKB.Visibility = ShowIf(nModel == keyboardModel.Chinese);
+            HanPinKB.Visibility = ShowIf(nModel == keyboardModel.HanPin);
+            EnglishKB.Visibility = ShowIf(nModel == keyboardModel.English);
+            YuePinKB.Visibility = ShowIf(nModel == keyboardModel.YuePin);
+            SymbolKB.Visibility = Visibility.Collapsed;
+            SymbolBar.Visibility = Visibility.Collapsed;
+            BottomBar.Visibility = Visibility.Visible;
+
+            if (nModel == keyboardModel.Chinese)
+                ChineseKB.Reset_Function();
+            else if (nModel == keyboardModel.HanPin)
+                HanPinKB.Reset_Function();
+            else if (nModel == keyboardModel.YuePin)
+                YuePinKB.Reset_Function();
+        }
+
+        // 依列举顺序切换到下一个键盘
+        public void ChangeKeyBoard(object sender, RoutedEventArgs e)
+        {
+            int nCount = Enum.GetValues(typeof(keyboardModel)).Length;
+            SetKeyBoard((keyboardModel)(((int)m_nKBModel + 1) % nCount));
+        }
+
+        // 开启符号键盘
+        public void Symbol_Click(object sender, RoutedEventArgs e)
+        {
+            ChineseKB.Visibility = Visibility.Collapsed;
+            HanPinKB.Visibility = Visibility.Collapsed;
+            EnglishKB.Visibility = Visibility.Collapsed;
+            YuePinKB.Visibility = Visibility.Collapsed;
+            BottomBar.Visibility = Visibility.Collapsed;
+            SymbolKB.Visibility = Visibility.Visible;
+            SymbolBar.Visibility = Visibility.Visible;
+            SymbolKB.Reset_Function();
+        }
+
+        // 键盘与符号键盘之间切换
+        public void SymbolKeyBoardChange(object sender, RoutedEventArgs e)
+        {
+            if (SymbolKB.Visibility == Visibility.Visible)
+                SetKeyBoard(m_nKBModel);
+            else
+                Symbol_Click(null, null);
+        }
+
+        public void Prev_SymbolPageClick()
+        {
+            SymbolKB.PrevPage();
+        }
+
+        public void Next_SymbolPageClick()
+        {
+            SymbolKB.NextPage();
+        }
+
+        // bPrev 为 true 设定上一页按钮，否则设定下一页按钮
+        public void SymbolKeyBoardGray(bool bPrev, bool bEnable)
+        {
+            Button btn = bPrev ? SymbolBar.btnPrev : SymbolBar.btnNext;
+            btn.IsEnabled = bEnable;
+        }
+
+        // 将字串送到目前有焦点的程式
+        public void SendStrokeWord(string strWord)
+        {
+            m_cSendWord.SendWord(strWord);
+        }
+
+        private void EnglishKey_Click(object sender, RoutedEventArgs e)
+        {
+            SendStrokeWord(((Button)sender).Content.ToString());
+        }
+
+        public void SpaceClick(object sender, RoutedEventArgs e)
+        {
+            System.Windows.Forms.SendKeys.SendWait(" ");
+        }
+
+        // 写入视窗纪录后关闭程式
+        public void MainClose_Click(object sender, RoutedEventArgs e)
+        {
+            WriteRecord("Top", Top);
+            WriteRecord("Left", Left);
+            WriteRecord("Width", Width);
+            WriteRecord("Height", Height);
+            Close();
+        }
+
+        // 设定介面语系
+        public void SetMultiLang(string strLang)
+        {
+            m_cLang.SetAPLang(strLang);
+            m_cLang.SetSymbolLang(SymbolKB);
+            m_cLang.SetStateLang(this);
+            BottomBar.StatePinYin.Content = m_strZhuPin;
+            BottomBar.StateHanPin.Content = m_strHanPin;
+            BottomBar.StateEnglish.Content = m_strEnglish;
+        }
+    }
+
     // 定义最有可能用到的Symbol 按键
     public partial class ExtendSymbolButton : UserControl
     {

@@ -3,7 +3,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Finisar.SQLite;
+using System.Data.SQLite;
 
 namespace SolteRen
 {

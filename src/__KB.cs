@@ -1,4 +1,3 @@
-using MyControl;
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -6,8 +5,6 @@ using System.Windows.Automation;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
-using PressDownAnimation;
-using SQLite.NET;
 using System.Windows.Interop;
 
 namespace SolteRen
