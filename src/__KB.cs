@@ -50,21 +50,20 @@ namespace SolteRen
         public bool IsUpper
         {
 
-            // Reading IsUpper raises a change for VK_W, and VK_W reads IsUpper itself, so each
-            // binding refresh of VK_W triggers another notification.
             get 
             {
-                NotifyPropertyChanged("VK_W");
                 return _IsUpper; 
             }
             set
             {
-                // The setter raises no change event, so bound letters update only through the
-                // notification in the getter.
+                // A change of case is raised for IsUpper and for every letter that reads it.
                 if (_IsUpper == value)
                     return;
 
                 _IsUpper = value;
+                NotifyPropertyChanged("IsUpper");
+                NotifyPropertyChanged("VK_A");
+                NotifyPropertyChanged("VK_W");
             }
         }
         /// <summary>
