@@ -76,12 +76,19 @@ namespace SolteRen
             //取得視窗之handle
             m_hWnd = new WindowInteropHelper(winKB).Handle;
             //設定視窗不可主動成為主視窗
-            Win32Api.SetWindowLong(m_hWnd, GWL_EXSTYLE, WS_EX_NOACTIVATE);
+            Win32Api.SetWindowLong(m_hWnd, GWL_EXSTYLE, Win32Api.GetWindowLong(m_hWnd, GWL_EXSTYLE) | WS_EX_NOACTIVATE);
 
             winInstance = winKB;
             //HwndSource點擊與移動視窗處理
             HwndSource hwndSource = HwndSource.FromHwnd(new WindowInteropHelper(winKB).Handle);
             hwndSource.AddHook(new HwndSourceHook(WndProc));
+
+            // The DPI factors come from the application's MainWindow, which must already have a
+            // PresentationSource. For example, at 144 DPI M11 = 1.5, and it converts WPF units
+            // into the device pixels SetWindowPos expects.
+            System.Windows.Media.Matrix m = PresentationSource.FromVisual(System.Windows.Application.Current.MainWindow).CompositionTarget.TransformToDevice;
+            dpiXRatio = m.M11;
+            dpiYRatio = m.M22;
 
             MainKBLayout mainKB = winInstance as MainKBLayout;
             if (mainKB != null)
@@ -98,13 +105,6 @@ namespace SolteRen
             // Both names are registered system-wide, so another process that registers the same
             // string gets the same message ID.
             m_uRepeatExeCloseMsg = Win32Api.RegisterWindowMessage("VALVATRA_MULTIEXE_REPEAT_OPEN_V8");
-
-            // The DPI factors come from the application's MainWindow, which must already have a
-            // PresentationSource. For example, at 144 DPI M11 = 1.5, and it converts WPF units
-            // into the device pixels SetWindowPos expects.
-            System.Windows.Media.Matrix m = PresentationSource.FromVisual(System.Windows.Application.Current.MainWindow).CompositionTarget.TransformToDevice;
-            dpiXRatio = m.M11;
-            dpiYRatio = m.M22;
         }
 
         /// <summary>
@@ -221,10 +221,16 @@ namespace SolteRen
         /// </summary>
         public void SetWindowSizeRange()
         {
+            //螢幕範圍為像素，依系統 DPI 換算成 WPF 單位
+            using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+            {
+                dpiXRatio = g.DpiX / 96;
+                dpiYRatio = g.DpiY / 96;
+            }
             //取得主螢幕可視範圍
             System.Drawing.Rectangle screenP = Screen.PrimaryScreen.WorkingArea;
-            g_nMaxScreenHeight = screenP.Height;
-            g_nMaxScreenWidth = screenP.Width;
+            g_nMaxScreenHeight = (int)(screenP.Height / dpiYRatio);
+            g_nMaxScreenWidth = (int)(screenP.Width / dpiXRatio);
 
             //計算多螢幕時，取最小值為上限
             int ScreenCount = Screen.AllScreens.Length;
@@ -233,8 +239,8 @@ namespace SolteRen
             for (int i = 0; i < ScreenCount; i++)
             {
                 System.Drawing.Rectangle screen = Screen.AllScreens[i].WorkingArea;
-                g_nMaxScreenWidth = Math.Min(g_nMaxScreenWidth, screen.Width);
-                g_nMaxScreenHeight = Math.Min(g_nMaxScreenHeight, screen.Height);
+                g_nMaxScreenWidth = Math.Min(g_nMaxScreenWidth, (int)(screen.Width / dpiXRatio));
+                g_nMaxScreenHeight = Math.Min(g_nMaxScreenHeight, (int)(screen.Height / dpiYRatio));
             }
 
             //先抓取最小比例之height_Ratio限制,再求Width
@@ -295,8 +301,8 @@ namespace SolteRen
                         }
                         winInstance.Width = width;
                         winInstance.Height = winInstance.Width / g_dScaleRatio;
-                        Win32Api.SetWindowPos(m_hWnd, System.IntPtr.Zero, (int)winInstance.Left, (int)winInstance.Top,
-                            (int)width, (int)(width / g_dScaleRatio), SWP_NOACTIVATE
+                        Win32Api.SetWindowPos(m_hWnd, System.IntPtr.Zero, (int)(winInstance.Left * dpiXRatio), (int)(winInstance.Top * dpiYRatio),
+                            (int)(width * dpiXRatio), (int)(width / g_dScaleRatio * dpiYRatio), SWP_NOACTIVATE
                             | SWP_SHOWWINDOW);
                     }
                 }
@@ -334,8 +340,8 @@ namespace SolteRen
 
             //判斷是否有螢幕容納視窗大小
             bool isInRect = false;
-            Rectangle KeyboardRect = new Rectangle((int)winInstance.Left, (int)winInstance.Top,
-                    (int)winInstance.Width, (int)winInstance.Height);
+            Rectangle KeyboardRect = new Rectangle((int)(winInstance.Left * dpiXRatio), (int)(winInstance.Top * dpiYRatio),
+                    (int)(winInstance.Width * dpiXRatio), (int)(winInstance.Height * dpiYRatio));
             int ScreenCount = Screen.AllScreens.Length;
             // The window keeps its position if it overlaps any screen even partly. Only a fully
             // off-screen window is recentred on the primary working area.
@@ -352,10 +358,10 @@ namespace SolteRen
             Rectangle screenP = Screen.PrimaryScreen.WorkingArea;
             if (isInRect == false)
             {
-                // The result is relative to the working area's size only, with no offset added, so
-                // a working area that does not start at (0,0) shifts the centring.
-                double dPosLeft = (screenP.Width - winInstance.Width) / 2;
-                double dPosTop = (screenP.Height - winInstance.Height) / 2;
+                // The working area is in pixels and may not start at (0,0), so its offset is added
+                // before the result is turned back into WPF units.
+                double dPosLeft = (screenP.Left + (screenP.Width - winInstance.Width * dpiXRatio) / 2) / dpiXRatio;
+                double dPosTop = (screenP.Top + (screenP.Height - winInstance.Height * dpiYRatio) / 2) / dpiYRatio;
                 winInstance.Left = dPosLeft;
                 winInstance.Top = dPosTop;
             }
@@ -370,9 +376,8 @@ namespace SolteRen
             if (msg == m_uRepeatExeCloseMsg)
             {
                 MainKBLayout mainKB = winInstance as MainKBLayout;
-               
-                // winInstance is cast without a null check here, unlike the mouse branches.
-                mainKB.MainClose_Click(null, null);
+                if (mainKB != null)
+                    mainKB.MainClose_Click(null, null);
             }
 
 
@@ -429,11 +434,12 @@ namespace SolteRen
 
             if (msg == m_uAPMsg)
             {
-                string strLang = Marshal.PtrToStringUni(wParam);
-                MainKBLayout mainKB = winInstance as MainKBLayout;
                 // The number is read from wParam itself, as a Windows LCID, and mapped to a
                 // "-langXXXX" switch.
-                mainKB.SetMultiLang(KBLang(wParam.ToInt32()));
+                string strLang = KBLang(wParam.ToInt32());
+                MainKBLayout mainKB = winInstance as MainKBLayout;
+                if (mainKB != null)
+                    mainKB.SetMultiLang(strLang);
             }
 
             //滑鼠移動
@@ -565,11 +571,13 @@ namespace SolteRen
                 if (g_bCaptionDown)
                 {
                     Mouse.Capture(null);
+                    winInstance.Cursor = null;
                     handled = true;
                 }
                 if (g_bResizeDown)
                 {
                     Mouse.Capture(null);
+                    winInstance.Cursor = null;
                     handled = true;
                 }
                 // Both flags are always cleared on button up, even for a window that is not a
