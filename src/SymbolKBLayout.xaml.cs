@@ -12,14 +12,14 @@ namespace SolteRen
     /// </summary>
     public partial class SymbolKBLayout : UserControl
     {
-        string[] strGraph;
-        string[] strSquare;
-        string[] strMath;
-        string[] strAlphabet;
-        string[] strHiragana;
-        string[] strKatakana;
-        string[] strParentheses;
-        string[] strGeneral;
+        string[] strGraph = new string[0];
+        string[] strSquare = new string[0];
+        string[] strMath = new string[0];
+        string[] strAlphabet = new string[0];
+        string[] strHiragana = new string[0];
+        string[] strKatakana = new string[0];
+        string[] strParentheses = new string[0];
+        string[] strGeneral = new string[0];
 
         string[][] strAllSymbolItem;
         Button[] btnVkKeyBoardLang;
@@ -42,7 +42,7 @@ namespace SolteRen
             
             btnSymbolObject = new Button[] {BtnGraph, BtnSqure, BtnMath, BtnAlphabet, BtnHiragana, BtnKatakana, BtnParentheses, BtnGeneral};
             // Must run before strAllSymbolItem is built below, because that array takes the eight
-            // references as they are at that moment. If loading fails, those entries stay null.
+            // references as they are at that moment. If loading fails, those entries stay empty.
             KeyBoardInitInit();
 
             
@@ -256,7 +256,7 @@ namespace SolteRen
                 cc.Close();
             }
             catch (Exception ex) {
-                // On any failure, the error is only logged, and any set not yet loaded stays null.
+                // On any failure, the error is only logged, and any set not yet loaded stays empty.
                 App pMainApp = (App)Application.Current;
                 pMainApp.m_cDebug.WriteLine(ex.Message);
             }
