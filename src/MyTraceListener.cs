@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Windows;
 
 namespace SolteRen
@@ -34,6 +35,8 @@ namespace SolteRen
             m_objTextWriter = null;
         }
 
+        // 終結器執行緒也會寫入，同一時間只讓一個執行緒使用 m_objTextWriter
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public override void Write(string str)
         {
             if (!m_IsDebug)
@@ -49,6 +52,7 @@ namespace SolteRen
             m_objTextWriter = null;
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public override void WriteLine(string str)
         {
 

@@ -62,10 +62,9 @@ namespace SolteRen
         {
             try
             {
-                // The return code is ignored; bSuccess only reports whether the call threw, for
-                // example when the DLL cannot be found or loaded.
-                KB_Create(ref dwServiceID, (int)inputMethod);
-                bSuccess = true;
+                // bSuccess is false when the call fails or throws, for example when the DLL cannot
+                // be found or loaded.
+                bSuccess = KB_Create(ref dwServiceID, (int)inputMethod) == RTN_SUCCESS;
             }
             catch (Exception ex)
             {

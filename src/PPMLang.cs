@@ -282,8 +282,6 @@ namespace SolteRen
         /// <param name="lang"></param>
         public void SetLang(Lang lang)
         {
-            // Lang.ko has no case of its own, so it falls to default and gets 1033 (English), not
-            // 1042.
             UInt32 langID = 1033;
             switch (lang)
             {
@@ -298,6 +296,9 @@ namespace SolteRen
                     break;
                 case Lang.ja:
                     langID = 1041;
+                    break;
+                case Lang.ko:
+                    langID = 1042;
                     break;
                 default:
                     langID = 1033;
