@@ -76,10 +76,9 @@ namespace SolteRen
                 if (strKBf.CompareTo("VK_Back") == 0)
                 {
                     int nKBReturn = KbObject.KB_Backfn(ref stOutput);
-                    // The return value 35 is taken to mean nothing is pending in the query. The
-                    // Backspace then goes to the target window instead of trimming the
-                    // romanization.
-                    if (nKBReturn == 35)
+                    // RTN_NO_DATA_BACK means nothing is pending in the query. The Backspace then
+                    // goes to the target window instead of trimming the romanization.
+                    if (nKBReturn == PPKBQuery.RTN_NO_DATA_BACK)
                     {
                         System.Windows.Forms.SendKeys.SendWait("{BACKSPACE}");
                     }
@@ -137,7 +136,7 @@ namespace SolteRen
             // Only use VKey is enable.
             for (int nIndex = 0; nIndex < keyNums; nIndex++)
             {
-                bEnable = strEnableBtn.Substring(0).Contains(btnVkKeyBoardLang[nIndex].Content.ToString());
+                bEnable = strEnableBtn.Contains(btnVkKeyBoardLang[nIndex].Content.ToString());
                 if (bEnable == true)
                     btnVKAll[nIndex].IsEnabled = true;
             }
