@@ -349,7 +349,7 @@ namespace SolteRen
         public bool m_IsDebug = false;
         private Mutex mutex ;
         public MyTraceListener m_cDebug;
-        private UInt32 m_uAPMsg=0;
+        private UInt32 m_uRepeatExeCloseMsg=0;
         public App()
         {
             string MutexName = "Sollano.SolteRen";
@@ -359,11 +359,11 @@ namespace SolteRen
             mutex = new Mutex(true, MutexName,out ownMutex);
             if (!ownMutex)
             {
-                m_uAPMsg = Win32Api.RegisterWindowMessage("VALVATRA_MULTIEXE_REPEAT_OPEN_V8");
+                m_uRepeatExeCloseMsg = Win32Api.RegisterWindowMessage("VALVATRA_MULTIEXE_REPEAT_OPEN_V8");
                 // Broadcast with a 100 ms timeout, so a hung top-level window cannot stall this
                 // instance's exit.
                 Win32Api.SendMessageTimeout(Win32Api.HWND_BROADCAST,
-                    m_uAPMsg, 151, 0,
+                    m_uRepeatExeCloseMsg, 151, 0,
                     Win32Api.SMTO_NORMAL, 100, 0);
 
                 this.Shutdown(); 
@@ -414,8 +414,7 @@ namespace SolteRen
                     strLogPath += @"\_SolteRen.txt";
                     if (!File.Exists(strLogPath))
                     {
-                        StreamWriter KBWrite = File.CreateText(strLogPath);
-                        KBWrite.Close();
+                        File.CreateText(strLogPath).Close();
                     }
                     // XOR clears ReadOnly only because the check above proved the bit is set;
                     // applied to an unset bit it would set it instead.
