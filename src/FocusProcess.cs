@@ -80,7 +80,7 @@ namespace SolteRen
 
             winInstance = winKB;
             //HwndSource點擊與移動視窗處理
-            HwndSource hwndSource = HwndSource.FromHwnd(new WindowInteropHelper(winKB).Handle);
+            HwndSource hwndSource = HwndSource.FromHwnd(m_hWnd);
             hwndSource.AddHook(new HwndSourceHook(WndProc));
 
             // The DPI factors come from the application's MainWindow, which must already have a
@@ -162,8 +162,7 @@ namespace SolteRen
             GeneralTransform childTransform = element.TransformToAncestor(containerWindow);
             System.Windows.Point topLeft = childTransform.Transform(new System.Windows.Point(0, 0));
             System.Windows.Point bottomRight = childTransform.Transform(new System.Windows.Point(element.ActualWidth, element.ActualHeight));
-            Rect boundingBox = new Rect(topLeft, bottomRight);
-            return boundingBox;
+            return new Rect(topLeft, bottomRight);
         }
 
         #region 視窗設定用
@@ -182,12 +181,8 @@ namespace SolteRen
             SetWindowSizeRange();
             //取中間值
             double dDefaultWidth = -1;
-            double dDefaultHeight = -1;
             //取最大最小之平均值
             dDefaultWidth = (g_nMaxScreenWidth + g_nMinScreenWidth) / 2;
-            // Integer division happens before the value is stored, so an odd sum loses 0.5, for
-            // example (1052 + 401) / 2 = 726.
-            dDefaultHeight = (g_nMaxScreenHeight + g_nMinScreenHeight) / 2;
 
             //判斷是否有歷史紀錄。
             if (IsRecord == false)
@@ -282,11 +277,6 @@ namespace SolteRen
                 //如果只有高超過設定值
                 if (winInstance.Height > g_nMaxScreenHeight)
                 {
-                    double width = winInstance.Width / g_dScaleRatio;
-                    if (width > g_nMaxScreenHeight)
-                    {
-                        width = g_nMaxScreenHeight;
-                    }
                     winInstance.Height = g_nMaxScreenHeight;
                     winInstance.Width = winInstance.Height * g_dScaleRatio;
                 }
@@ -463,8 +453,6 @@ namespace SolteRen
                 //移動視窗
                 if (g_bCaptionDown)
                 {
-                    double xx = winInstance.Left + (g_ptCursorPos.X - g_nXOffset);
-                    double yy = winInstance.Top + (g_ptCursorPos.Y - g_nYOffset);
                     // The new position is in device-independent units, and it is multiplied by the
                     // DPI ratio because SetWindowPos works in physical pixels.
                     int x = (int)((winInstance.Left + (g_ptCursorPos.X - g_nXOffset)) * dpiXRatio);
@@ -633,17 +621,16 @@ namespace SolteRen
 
             DoubleAnimation aniWidth = new DoubleAnimation();
             // Use the Storyboard to set the target properties.
-            aniWidth.From = new Nullable<double>(winInstance.Left);
-            aniWidth.To = new Nullable<double>(dX);
-            TimeSpan twinktime = new TimeSpan(0, 0, 0, 0, 1);
+            aniWidth.From = winInstance.Left;
+            aniWidth.To = dX;
             aniWidth.Duration = new Duration(TimeSpan.Zero);
             Storyboard.SetTargetName(aniWidth, winInstance.Name);
             Storyboard.SetTargetProperty(aniWidth, new PropertyPath(Window.LeftProperty));
 
             sbEdit.Children.Add(aniWidth);
             DoubleAnimation aniHeight = new DoubleAnimation();
-            aniHeight.From = new Nullable<double>(winInstance.Top);
-            aniHeight.To = new Nullable<double>(dY);
+            aniHeight.From = winInstance.Top;
+            aniHeight.To = dY;
             aniHeight.Duration = new Duration(TimeSpan.Zero);
             Storyboard.SetTargetName(aniHeight, winInstance.Name);
             Storyboard.SetTargetProperty(aniHeight, new PropertyPath(Window.TopProperty));
@@ -671,8 +658,8 @@ namespace SolteRen
 
             DoubleAnimation aniWidth = new DoubleAnimation();
             // Use the Storyboard to set the target properties.
-            aniWidth.From = new Nullable<double>(winInstance.Width);
-            aniWidth.To = new Nullable<double>(dWidth);
+            aniWidth.From = winInstance.Width;
+            aniWidth.To = dWidth;
             // A zero duration applies the target value at once. The From value only records the
             // size at the start.
             aniWidth.Duration = new Duration(TimeSpan.Zero);
@@ -681,8 +668,8 @@ namespace SolteRen
 
             sbEdit.Children.Add(aniWidth);
             DoubleAnimation aniHeight = new DoubleAnimation();
-            aniHeight.From = new Nullable<double>(winInstance.Height);
-            aniHeight.To = new Nullable<double>(dHeight);
+            aniHeight.From = winInstance.Height;
+            aniHeight.To = dHeight;
             aniHeight.Duration = new Duration(TimeSpan.Zero);
             Storyboard.SetTargetName(aniHeight, winInstance.Name);
             Storyboard.SetTargetProperty(aniHeight, new PropertyPath(Window.HeightProperty));
