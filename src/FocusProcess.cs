@@ -610,7 +610,7 @@ namespace SolteRen
         /// <param name="winInstance"></param>
         /// <param name="dX"></param>
         /// <param name="dY"></param>
-        public void ResizeKbWindow2(Window winInstance, double dX, double dY)
+        public void MoveKbWindow(Window winInstance, double dX, double dY)
         {
             NameScope.SetNameScope(winInstance, new NameScope());
             winInstance.RegisterName(winInstance.Name, winInstance);
@@ -619,23 +619,23 @@ namespace SolteRen
             winInstance.RenderTransform = st;
             Storyboard sbEdit = new Storyboard();
 
-            DoubleAnimation aniWidth = new DoubleAnimation();
+            DoubleAnimation aniLeft = new DoubleAnimation();
             // Use the Storyboard to set the target properties.
-            aniWidth.From = winInstance.Left;
-            aniWidth.To = dX;
-            aniWidth.Duration = new Duration(TimeSpan.Zero);
-            Storyboard.SetTargetName(aniWidth, winInstance.Name);
-            Storyboard.SetTargetProperty(aniWidth, new PropertyPath(Window.LeftProperty));
+            aniLeft.From = winInstance.Left;
+            aniLeft.To = dX;
+            aniLeft.Duration = new Duration(TimeSpan.Zero);
+            Storyboard.SetTargetName(aniLeft, winInstance.Name);
+            Storyboard.SetTargetProperty(aniLeft, new PropertyPath(Window.LeftProperty));
 
-            sbEdit.Children.Add(aniWidth);
-            DoubleAnimation aniHeight = new DoubleAnimation();
-            aniHeight.From = winInstance.Top;
-            aniHeight.To = dY;
-            aniHeight.Duration = new Duration(TimeSpan.Zero);
-            Storyboard.SetTargetName(aniHeight, winInstance.Name);
-            Storyboard.SetTargetProperty(aniHeight, new PropertyPath(Window.TopProperty));
+            sbEdit.Children.Add(aniLeft);
+            DoubleAnimation aniTop = new DoubleAnimation();
+            aniTop.From = winInstance.Top;
+            aniTop.To = dY;
+            aniTop.Duration = new Duration(TimeSpan.Zero);
+            Storyboard.SetTargetName(aniTop, winInstance.Name);
+            Storyboard.SetTargetProperty(aniTop, new PropertyPath(Window.TopProperty));
 
-            sbEdit.Children.Add(aniHeight);
+            sbEdit.Children.Add(aniTop);
             sbEdit.Begin(winInstance);
         }
 
