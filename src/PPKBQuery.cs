@@ -117,12 +117,12 @@ namespace SolteRen
 
         public string GetInitEnableSymbols()
         {
-            KBOutputStruct nKB_output_temp = new KBOutputStruct();
+            KBOutputStruct stOutput = new KBOutputStruct();
 
             try
             {
                 // 建構輸出的符號
-                KB_Reset(dwServiceID, ref nKB_output_temp);
+                KB_Reset(dwServiceID, ref stOutput);
             }
             catch (Exception ex)
             {
@@ -130,7 +130,7 @@ namespace SolteRen
             }
 
             // If KB_Reset throws, the default struct is returned and this value is null.
-            return nKB_output_temp.wszKBEnableArr;
+            return stOutput.wszKBEnableArr;
         }
 
         public int KB_Backfn(ref KBOutputStruct kbout)
@@ -161,11 +161,7 @@ namespace SolteRen
             // characters.
             kbIn.nKBLen = InputSymbols.Length;
 
-            int result = 0;
-
-            result = KB_Input(dwServiceID, kbIn, ref kbout);
-            
-            return result;
+            return KB_Input(dwServiceID, kbIn, ref kbout);
         }
     }
 }

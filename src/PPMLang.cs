@@ -158,11 +158,10 @@ namespace SolteRen
             // The service ID returned here is the handle that every later PPMLANG call uses, so
             // the INI and MLG files are set against this ID and not before it is obtained.
             m_dwServiceID = InitializePPMlagTls();
-            int ret = 0;
             // The native library's return codes are only traced here, not checked. A missing INI
             // or MLG file still lets construction finish, and the string lookups then run against
             // that state.
-            ret = SetInitPPMlagIniFile(m_dwServiceID, IniPath);
+            int ret = SetInitPPMlagIniFile(m_dwServiceID, IniPath);
             MyTracer.WriteLine("SetInitPPMlagIniFile return " + ret);
             ret = SetMLGFile(m_dwServiceID, MLGPath);
             MyTracer.WriteLine("SetMLGFile return " + ret);
