@@ -43,7 +43,7 @@ namespace SolteRen
             btnSymbolObject = new Button[] {BtnGraph, BtnSqure, BtnMath, BtnAlphabet, BtnHiragana, BtnKatakana, BtnParentheses, BtnGeneral};
             // Must run before strAllSymbolItem is built below, because that array takes the eight
             // references as they are at that moment. If loading fails, those entries stay empty.
-            KeyBoardInitInit();
+            KeyBoardInit();
 
             
             strAllSymbolItem = new string[][] { strGraph, strSquare, strMath, strAlphabet, strHiragana, strKatakana, strParentheses, strGeneral };
@@ -218,7 +218,7 @@ namespace SolteRen
             pMain.SendStrokeWord(pCurrentBTN.Content.ToString());
         }
 
-        public void KeyBoardInitInit()
+        public void KeyBoardInit()
         {
             try
             {

@@ -10,7 +10,7 @@ namespace SolteRen.Tests
         [Fact]
         public void EveryCaptionHasSymbolsAndOneTurnsPages()
         {
-            // As SymbolKBLayout.KeyBoardInitInit does, in the folder of the built SolteRen.exe.
+            // As SymbolKBLayout.KeyBoardInit does, in the folder of the built SolteRen.exe.
             Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(MyTraceListener).Assembly.Location));
             string[] strColumns = { "Graph", "Square", "Math", "Alphabet", "Hiragana", "Katakana", "Parentheses", "General" };
             int nLongest = 0;
